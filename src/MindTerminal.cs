@@ -1,0 +1,29 @@
+using UnityEngine;
+
+//terminal that controls mindlinks
+public class MindTerminal : MonoBehaviour {
+	//color data
+	public Sprite engaged;
+	public Sprite disengaged;
+
+	MindLink dad;
+	SpriteRenderer spr;
+	
+	// Use this for initialization
+	void Start()
+	{
+		spr = GetComponent<SpriteRenderer> ();
+		dad = GetComponent<MindLink> ();
+	}
+	
+	// Update is called once per frame
+	void Update()
+	{
+		// Needs a MindLink on this same object.
+		if (dad.connectedToZero) {
+			spr.sprite = engaged;
+		} else {
+			spr.sprite = disengaged;
+		}
+	}
+}
