@@ -37,7 +37,7 @@ public class Bob : MonoBehaviour
 			}
 		} else {
 			if (bob > bobMin) {
-				transform.localScale = transform.localScale * (1 - bobGrowth);
+				transform.localScale = transform.localScale / (1 + bobGrowth);
 				bob--;
 			} else {
 				up = true;

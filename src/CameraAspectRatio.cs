@@ -18,13 +18,15 @@ public class CameraAspectRatio : MonoBehaviour
     public void fixAspectRatio()
     {
 		Camera cam = GetComponent<Camera> ();
+		float windowaspect = (float)Screen.width / (float)Screen.height;
 
 		if (cam.aspect != 16f / 9f) {
 			Screen.SetResolution(1920, 1080, Screen.fullScreen);
+			// The new size takes effect next frame, so the rect is worked out for it now.
+			windowaspect = 1920f / 1080f;
 		}
 
 		float targetaspect = 16f / 9f;
-		float windowaspect = (float)Screen.width / (float)Screen.height;
 		float scaleheight = windowaspect / targetaspect;
 		// A window narrower than 16:9 gets bars at the top and bottom. For 4:3, 1.333 / 1.778 =
 		// 0.75, so the height is 0.75 and y is 0.125.

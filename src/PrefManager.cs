@@ -87,7 +87,7 @@ public class PrefManager : MonoBehaviour
                 GameObject textcon = GameObject.Find("MainMenu");
                 // Shows the unlock message on whichever panel is visible, the main menu first,
                 // otherwise the level panel under Instructions.
-                if (textcon.activeSelf)
+                if (textcon != null && textcon.activeSelf)
                 {
                     //menu text
                     TypingText text = textcon.GetComponentInChildren<TypingText>();
@@ -98,7 +98,7 @@ public class PrefManager : MonoBehaviour
                 {
                     //instruction text
                     GameObject instructCon = GameObject.Find("Instructions");
-                    if (instructCon.activeSelf)
+                    if (instructCon != null && instructCon.activeSelf)
                     {
                         TypingText text = GameObject.Find("LevelPanel").GetComponentInChildren<TypingText>();
                         text.setText("ALL LEVELS UNLOCKED");

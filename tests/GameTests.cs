@@ -69,7 +69,7 @@ public class GameTests
 		bob.bobGrowth = .5f;
 		Host.step(.02f);
 		float last = bob.transform.localScale.x;
-		Assert.Contains(last, new[] { 1.5f, .5f });
+		Assert.Contains(last, new[] { 1.5f, 1 / 1.5f });
 		bool grew = last > 1, shrank = last < 1;
 		for (int i = 0; i < 8; i++) {
 			Host.step(.02f);
@@ -81,18 +81,22 @@ public class GameTests
 		Assert.True(grew && shrank);
 	}
 
+	// A screen not at 16:9 is asked for 1920x1080 and needs no bars; a camera already at 16:9
+	// through its rect keeps the screen and gets bars.
 	[Theory]
-	[InlineData(1024, 768, 0, .125f, 1, .75f)]
-	[InlineData(2560, 1080, .125f, 0, .75f, 1)]
-	public void cameraKeepsSixteenByNine(int width, int height, float x, float y, float w, float h)
+	[InlineData(1024, 768, 1, 1, 0, 0, 1, 1)]
+	[InlineData(1024, 768, 1, .75f, 0, .125f, 1, .75f)]
+	[InlineData(2560, 1080, .75f, 1, .125f, 0, .75f, 1)]
+	public void cameraKeepsSixteenByNine(int width, int height, float w0, float h0, float x, float y, float w, float h)
 	{
 		Screen.width = width;
 		Screen.height = height;
 		var cam = add<Camera>("Camera");
+		cam.rect = new Rect(0, 0, w0, h0);
 		cam.gameObject.AddComponent<CameraAspectRatio>();
 		Host.step(.1f);
 		Assert.Equal(new[] { x, y, w, h }, new[] { cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height });
-		Assert.Equal((1920, 1080), (Screen.width, Screen.height));
+		Assert.Equal(16f / 9f, cam.aspect, .0001f);
 	}
 
 	[Fact]
@@ -273,16 +277,22 @@ public class GameTests
 		Assert.Equal("ALL LEVELS UNLOCKED", text.text);
 	}
 
-	[Fact]
-	public void unlockCodeTypesOnLevelPanelWhenMainMenuIsHidden()
+	// The engine finds only active objects by name, so a hidden panel is not found at all.
+	[Theory]
+	[InlineData(true, "ALL LEVELS UNLOCKED")]
+	[InlineData(false, "MISSIONS")]
+	public void unlockCodeTypesOnLevelPanelWhenMainMenuIsHidden(bool instructionsShown, string shownText)
 	{
 		Host.scene = "Menu";
 		prefs();
 		new GameObject("MainMenu").SetActive(false);
-		var text = typing("LevelPanel", new GameObject("Instructions"), "MISSIONS").GetComponent<Text>();
+		var instructions = new GameObject("Instructions");
+		var text = typing("LevelPanel", instructions, "MISSIONS").GetComponent<Text>();
+		instructions.SetActive(instructionsShown);
 		foreach (var key in unlockCode) Host.step(.1f, key);
 		steps(30);
-		Assert.Equal("ALL LEVELS UNLOCKED", text.text);
+		Assert.Equal(12, PrefManager.progress);
+		Assert.Equal(shownText, text.text);
 	}
 
 	[Fact]

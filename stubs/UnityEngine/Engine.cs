@@ -112,7 +112,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 		public T GetComponentInChildren<T>() where T : class =>
 			GetComponent<T>() ?? transform.children.Select(t => t.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
-		public static GameObject Find(string name) => Host.objects.Find(g => g.name == name);
+		public static GameObject Find(string name) => Host.objects.Find(g => g.activeSelf && g.name == name);
 	}
 
 	public class Component : Object
@@ -211,6 +211,7 @@ namespace UnityEngine
 		public float x, y, z;
 		public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
+		public static Vector3 operator /(Vector3 v, float f) => new Vector3(v.x / f, v.y / f, v.z / f);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	}
 
