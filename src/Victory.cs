@@ -4,7 +4,7 @@ using UnityEngine;
 /// Any key on the victory screen resets progress to 1 and goes back to the menu.
 /// </summary>
 public class Victory : MonoBehaviour {
-	void goooo()
+	void returnToMenu()
     {
         PrefManager.instance.resetProgress();
         LoadManager.instance.changeScene("Menu");
@@ -14,7 +14,7 @@ public class Victory : MonoBehaviour {
     {
         if (Input.anyKeyDown)
         {
-            goooo();
+            returnToMenu();
         }
     }
 }
