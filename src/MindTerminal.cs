@@ -6,21 +6,21 @@ public class MindTerminal : MonoBehaviour {
 	public Sprite engaged;
 	public Sprite disengaged;
 
-	MindLink dad;
+	MindLink link;
 	SpriteRenderer spr;
 	
 	// Use this for initialization
 	void Start()
 	{
 		spr = GetComponent<SpriteRenderer> ();
-		dad = GetComponent<MindLink> ();
+		link = GetComponent<MindLink> ();
 	}
 	
 	// Update is called once per frame
 	void Update()
 	{
 		// Needs a MindLink on this same object.
-		if (dad.connectedToZero) {
+		if (link.connectedToZero) {
 			spr.sprite = engaged;
 		} else {
 			spr.sprite = disengaged;
